@@ -1,0 +1,9 @@
+namespace TankWars.Engine
+{
+    class Node
+    {
+        public MeshNode Position;
+        public int Travered;
+        public int Destination;
+    }
+}
