@@ -232,8 +232,8 @@ namespace TankWars.Screens
                         else if (r >= 30 && r <= 65) powerup = new UpgadePowerup();
                         else powerup = new ShieldPowerup();
                         var n = true;
-                        var maxy = _world.MapData.NodeHeight - 1;
-                        var maxx = _world.MapData.NodeWidth - 1;
+                        var maxy = _world.MapData.MeshHeight - 1;
+                        var maxx = _world.MapData.MeshWidth - 1;
                         var nodex = 0;
                         var nodey = 0;
                         while (n)
