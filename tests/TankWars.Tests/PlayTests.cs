@@ -40,7 +40,7 @@ namespace TankWars.Tests
         }
 
         [Fact]
-        public void SinglePlayerDrivesFiresAndMeetsEnemiesAndPowerups()
+        public void SinglePlayerDrivesFiresAndMeetsEnemiesFromEverySpawnPointAndPowerups()
         {
             var harness = new GameHarness();
             harness.Show(new MenuScreen());
@@ -56,8 +56,19 @@ namespace TankWars.Tests
             harness.Press(Keys.RightControl);
             Assert.Contains(world._objects, o => o is Bullet);
 
-            harness.Step(400);
-            Assert.NotEmpty(GameHarness.Field<List<Follower>>(screen, "enemies"));
+            var enemies = GameHarness.Field<List<Follower>>(screen, "enemies");
+            var seen = new HashSet<Follower>();
+            var spawnedAt = new HashSet<Microsoft.Xna.Framework.Point>();
+            for (var i = 0; i < 1200; i++)
+            {
+                harness.Step(1);
+                foreach (var enemy in enemies)
+                {
+                    if (seen.Add(enemy))
+                        spawnedAt.Add(enemy.obj.Location.Location);
+                }
+            }
+            Assert.Equal(world.MapData.ObjectsByType["Spawn"].Select(o => o.Location.Location).OrderBy(p => p.X), spawnedAt.OrderBy(p => p.X));
             Assert.NotEmpty(GameHarness.Field<List<Powerup>>(screen, "powerups"));
             harness.Draw();
         }

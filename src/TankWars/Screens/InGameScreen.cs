@@ -261,7 +261,7 @@ namespace TankWars.Screens
 
                 if (_world.MapData.ObjectsByType.TryGetValue("Spawn", out objs))
                 {
-                    var obj = objs[Calc.Rnd.Next(0, objs.Count - 1)];
+                    var obj = objs[Calc.Rnd.Next(0, objs.Count)];
 
                     var enemy = new Tank(Contents.Textures.tank_red);
                     _world.Spawn(enemy);
