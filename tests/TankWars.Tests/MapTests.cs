@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Xna.Framework;
 using TankWars.Engine;
 using TankWars.Engine.Map;
 using Xunit;
@@ -23,8 +24,8 @@ namespace TankWars.Tests
             Assert.Null(floor.Texture);
             var brick = map.Collision[4, 9];
             Assert.True(brick.Destroyable && !brick.Passable);
-            Assert.Equal(new Microsoft.Xna.Framework.Rectangle(64, 144, 16, 16), brick.Location);
-            Assert.Equal(new Microsoft.Xna.Framework.Rectangle(16, 0, 16, 16), brick.TextureSource);
+            Assert.Equal(new Rectangle(64, 144, 16, 16), brick.Location);
+            Assert.Equal(new Rectangle(16, 0, 16, 16), brick.TextureSource);
             var water = map.Collision[14, 3];
             Assert.True(water.PassOver && !water.Passable);
             var steel = map.Collision[13, 19];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using TankWars.Engine;
@@ -52,13 +53,13 @@ namespace TankWars.Tests
 
             for (var i = 0; i < 10; i++)
                 harness.Press(Keys.Right);
-            Assert.Equal(new Microsoft.Xna.Framework.Point(116, 32), player.Location.Location);
+            Assert.Equal(new Point(116, 32), player.Location.Location);
             harness.Press(Keys.RightControl);
             Assert.Contains(world._objects, o => o is Bullet);
 
             var enemies = GameHarness.Field<List<Follower>>(screen, "enemies");
             var seen = new HashSet<Follower>();
-            var spawnedAt = new HashSet<Microsoft.Xna.Framework.Point>();
+            var spawnedAt = new HashSet<Point>();
             for (var i = 0; i < 1200; i++)
             {
                 harness.Step(1);
@@ -84,8 +85,8 @@ namespace TankWars.Tests
 
             harness.Press(Keys.A);
             harness.Press(Keys.LeftControl);
-            Assert.Equal(new Microsoft.Xna.Framework.Point(96, 32), players[0].Location.Location);
-            Assert.Equal(new Microsoft.Xna.Framework.Point(638, 608), players[1].Location.Location);
+            Assert.Equal(new Point(96, 32), players[0].Location.Location);
+            Assert.Equal(new Point(638, 608), players[1].Location.Location);
             Assert.Contains(GameHarness.Field<World>(screen, "_world")._objects, o => o is Bullet);
             harness.Draw();
 
@@ -166,7 +167,7 @@ namespace TankWars.Tests
             harness.Step(2);
             Assert.Equal(2, player.Lifes);
             Assert.False(player.IsDeleted);
-            Assert.Equal(new Microsoft.Xna.Framework.Point(96, 32), player.Location.Location);
+            Assert.Equal(new Point(96, 32), player.Location.Location);
             Assert.Equal(0, player.UpgradeLevel);
             Assert.InRange(player.Protected.Value.TotalSeconds, 4.9, 5);
 
