@@ -48,10 +48,10 @@ namespace TankWars.Engine.Map
                         tile.Location = new Rectangle(x * model.TileWidth, y * model.TileHeight, model.TileWidth, model.TileHeight);
                         tile.TilePosition = new Point(x, y);
                         tile.Passable = gid == 0;
-                        Dictionary<string, bool> props;
                         if (gid != 0)
                         {
                             var id = gid - firstGid;
+                            Dictionary<string, bool> props;
                             tile.Texture = texture;
                             tile.TextureSource = new Rectangle(id % columns * model.TileWidth, id / columns * model.TileHeight, model.TileWidth, model.TileHeight);
                             if (properties.TryGetValue(gid, out props))
