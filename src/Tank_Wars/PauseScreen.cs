@@ -71,7 +71,7 @@ namespace TankWars.Screens
             vspriteBatch.Begin();
 
             Viewport viewPort = ScreenManager.Game.GraphicsDevice.Viewport;
-            _spriteBatch.Draw(texture, viewPort.Bounds, Color.Black * 127f);
+            _spriteBatch.Draw(texture, viewPort.Bounds, Color.FromNonPremultiplied(0, 0, 0, 127));
 
             vspriteBatch.DrawString(_header, "Pause", new Vector2(50, 50), Color.White);
             for (int i = 0; i < menuItems.Length; i++)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TankWars.Engine;
 using Xunit;
@@ -82,6 +83,23 @@ namespace TankWars.Tests
         public void Draw()
         {
             Game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Draws the screens once, as a frame does, and returns the pixels drawn
+        /// </summary>
+        public Color[] Capture()
+        {
+            var device = Game.GraphicsDevice;
+            using (var target = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight))
+            {
+                device.SetRenderTarget(target);
+                Manager.Draw(Time);
+                device.SetRenderTarget(null);
+                var pixels = new Color[target.Width * target.Height];
+                target.GetData(pixels);
+                return pixels;
+            }
         }
 
         /// <summary>

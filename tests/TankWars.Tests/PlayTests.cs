@@ -40,6 +40,18 @@ namespace TankWars.Tests
             }
         }
 
+        /// <summary>
+        /// Below its menu, an overlay shows the game behind it at half its brightness
+        /// </summary>
+        private static void AssertDimsTheGame(Color[] game, Color[] overlaid)
+        {
+            for (var i = game.Length * 2 / 3; i < game.Length; i++)
+            {
+                var dimmed = Color.Lerp(game[i], Color.Black, 127 / 255f);
+                Assert.True(Vector3.Distance(dimmed.ToVector3(), overlaid[i].ToVector3()) < 0.01f, "pixel " + i + ": " + overlaid[i] + ", not " + dimmed);
+            }
+        }
+
         [Fact]
         public void SinglePlayerDrivesFiresAndMeetsEnemiesFromEverySpawnPointAndPowerups()
         {
@@ -109,6 +121,7 @@ namespace TankWars.Tests
             var clock = GameHarness.Field<TimeSpan[]>(screen, "elapsedGameTime");
             harness.Step(3);
             Assert.Contains(sounds, s => s.State == SoundState.Playing);
+            var game = harness.Capture();
 
             harness.Press(Keys.Escape);
             var paused = clock[0];
@@ -116,6 +129,7 @@ namespace TankWars.Tests
             Assert.IsType<PauseScreen>(harness.Top);
             Assert.Equal(paused, clock[0]);
             Assert.DoesNotContain(sounds, s => s.State == SoundState.Playing);
+            AssertDimsTheGame(game, harness.Capture());
             harness.Draw();
 
             harness.Press(Keys.Enter);
@@ -141,7 +155,10 @@ namespace TankWars.Tests
             harness.Press(Keys.Enter);
             Assert.Equal(2, GameHarness.Field<int>(Assert.IsType<InGameScreen>(Assert.Single(harness.Screens)), "playersCount"));
 
-            harness.Show(new GameOverScreen(1, 0));
+            harness.Show(new InGameScreen(1));
+            var game = harness.Capture();
+            harness.Manager.Add(new GameOverScreen(1, 0));
+            AssertDimsTheGame(game, harness.Capture());
             harness.Press(Keys.Down);
             harness.Press(Keys.Enter);
             Assert.IsType<MenuScreen>(Assert.Single(harness.Screens));

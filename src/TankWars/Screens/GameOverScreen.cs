@@ -71,7 +71,7 @@ namespace TankWars.Screens
             vspriteBatch.Begin();
 
             var viewport = ScreenManager.Game.GraphicsDevice.Viewport;
-            _spriteBatch.Draw(texture, viewport.Bounds, Color.Black * 127f);
+            _spriteBatch.Draw(texture, viewport.Bounds, Color.FromNonPremultiplied(0, 0, 0, 127));
             vspriteBatch.DrawString(_header, "Game Over", new Vector2(50, 50), Color.White);
 
             if (winer > 0)
