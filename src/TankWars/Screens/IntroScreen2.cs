@@ -33,7 +33,7 @@ namespace TankWars.Screens
             _redTank = GlobalContent.Load<Texture2D>(Contents.Textures.tank_red);
             _big = GlobalContent.Load<SpriteFont>(Contents.Fonts.Big);
 
-            Lootry();
+            CreateTanks();
         }
 
         int width = 21;
@@ -54,7 +54,7 @@ namespace TankWars.Screens
 
         Rectangle _source = new Rectangle(0, 0, 29, 24);
 
-        void Lootry()
+        void CreateTanks()
         {
             Viewport viewPort = ScreenManager.Game.GraphicsDevice.Viewport;
             var from = new Vector2(50, 150);
@@ -104,7 +104,7 @@ namespace TankWars.Screens
                 LoadMenu();
             else if (inputs.IsNew(Keys.R))
             {
-                Lootry();
+                CreateTanks();
             }
         }
 
@@ -130,7 +130,6 @@ namespace TankWars.Screens
         {
             ScreenManager.Game.GraphicsDevice.Clear(Color.Black);
             _spriteBatch.Begin();
-            var unit = new Vector2((float)(gameTime.ElapsedGameTime).Seconds, 200);
             for (int i = 0; i < _objects.Length; i++)
             {
                 _objects[i].Texture.Draw(_spriteBatch, gameTime, _objects[i].Position);
@@ -167,12 +166,10 @@ namespace TankWars.Screens
             }
 
             bool done = true;
-            int mounted = 0;
             for (int i = 0; i < _objects.Length; i++)
             {
                 if (_objects[i].Update(gameTime))
                 {
-                    ++mounted;
                     if (_objects[i].Texture.CurrentState > 0)
                         _objects[i].Texture.CurrentState--;
                 }
