@@ -102,19 +102,16 @@ namespace TankWars.Objects{
             
             else{
             //collison with tile
-                Point center=_location.Center;
-                int posX_upper=_location.Y/(_world.MapData.TileHeight);
-                int posX_bottom=_location.Bottom/ _world.MapData.TileHeight;
-                int posY_left = _location.X/_world.MapData.TileWidth;
-                int posY_right = _location.Right/_world.MapData.TileWidth;
-                int tileX=center.X/_world.MapData.TileWidth;
-                int tileY=center.Y/_world.MapData.TileHeight;
+                int posY_upper=_location.Y/(_world.MapData.TileHeight);
+                int posY_bottom=_location.Bottom/ _world.MapData.TileHeight;
+                int posX_left = _location.X/_world.MapData.TileWidth;
+                int posX_right = _location.Right/_world.MapData.TileWidth;
                 int fireX, fireY;
                 
                 // 子弹向右边
                 if (dirX == 1){	
-                    Tile test3=_world.GetTile(posY_right, posX_bottom);
-                    Tile test4 = _world.GetTile(posY_right, posX_upper);     
+                    Tile test3=_world.GetTile(posX_right, posY_bottom);
+                    Tile test4 = _world.GetTile(posX_right, posY_upper);     
                     if(!((test3.Passable||test3.PassOver) && (test4.Passable||test4.PassOver))){
                         if (test3.Destroyable && test4.Destroyable){
                             test3.Passable=true;
@@ -130,10 +127,8 @@ namespace TankWars.Objects{
                             test4.Passable=true;
                             test4.Destroyable=false;
                             test4.Texture=null;
-                            Rectangle tempLoc=test4.Location;
-                            Point tempCenter=tempLoc.Center;
                             fireX = test3.Location.Left;
-                            fireY = tempCenter.Y;
+                            fireY = test4.Location.Center.Y;
 
                         } 
                         else if(test3.Destroyable){
@@ -141,19 +136,15 @@ namespace TankWars.Objects{
                             test3.Destroyable=false;
                             test3.Texture=null;
 
-                            Rectangle tempLoc = test4.Location;
-                            Point tempCenter = tempLoc.Center;
                             fireX = test3.Location.Left;
-                            fireY = tempCenter.Y;
+                            fireY = test4.Location.Center.Y;
 
 
                         }
 
                         else{
-                           Rectangle tempLoc=test4.Location;
-                           Point tempCenter=tempLoc.Center;
                            fireX = test3.Location.Left;
-                           fireY = tempCenter.Y;
+                           fireY = test4.Location.Center.Y;
 
                         }
                         SmallFire FS =new SmallFire();
@@ -167,8 +158,8 @@ namespace TankWars.Objects{
                 }
                 //子弹向左
                 else if (dirX == -1){                
-                    Tile test3=_world.GetTile(posY_left, posX_upper);
-                    Tile test4 = _world.GetTile(posY_left, posX_bottom); 
+                    Tile test3=_world.GetTile(posX_left, posY_upper);
+                    Tile test4 = _world.GetTile(posX_left, posY_bottom); 
                     if(!((test3.Passable||test3.PassOver) && (test4.Passable||test4.PassOver))){
                        
                         if (test3.Destroyable && test4.Destroyable){
@@ -187,30 +178,21 @@ namespace TankWars.Objects{
                             test4.Destroyable=false;
                             test4.Texture=null;
 
-                            Rectangle tempLoc=test4.Location;
-                            Point tempCenter=tempLoc.Center;
-
                             fireX = test3.Location.Right;
-                            fireY = tempCenter.Y;
+                            fireY = test4.Location.Center.Y;
                         } 
                         else if(test3.Destroyable){
                             test3.Passable=true;
                             test3.Destroyable=false;
                             test3.Texture=null;
 
-                            Rectangle tempLoc = test4.Location;
-                            Point tempCenter = tempLoc.Center;
-
                             fireX = test3.Location.Right;
-                            fireY = tempCenter.Y;
+                            fireY = test4.Location.Center.Y;
                         }
 
                         else{
-                           Rectangle tempLoc=test4.Location;
-                           Point tempCenter=tempLoc.Center;
-
                            fireX = test3.Location.Right;
-                           fireY = tempCenter.Y;
+                           fireY = test4.Location.Center.Y;
 
                         }
                         SmallFire FS =new SmallFire();
@@ -223,8 +205,8 @@ namespace TankWars.Objects{
                     }
                     
                 }else if (dirY == 1){
-                    Tile test3= _world.GetTile(posY_left, posX_bottom);
-                    Tile test4= _world.GetTile(posY_right, posX_bottom); 
+                    Tile test3= _world.GetTile(posX_left, posY_bottom);
+                    Tile test4= _world.GetTile(posX_right, posY_bottom); 
                     if(!((test3.Passable||test3.PassOver) && (test4.Passable||test4.PassOver))){
                         if (test3.Destroyable && test4.Destroyable){
                             test3.Passable=true;
@@ -241,10 +223,7 @@ namespace TankWars.Objects{
                             test4.Destroyable=false;
                             test4.Texture=null;
 
-                            Rectangle tempLoc=test4.Location;
-                            Point tempCenter=tempLoc.Center;
-
-                            fireX = tempCenter.X;
+                            fireX = test4.Location.Center.X;
                             fireY = test3.Location.Top;
                         }
                         else if(test3.Destroyable){
@@ -252,18 +231,12 @@ namespace TankWars.Objects{
                             test3.Destroyable=false;
                             test3.Texture=null;
 
-                            Rectangle tempLoc = test4.Location;
-                            Point tempCenter=tempLoc.Center;
-
-                            fireX = tempCenter.X;
+                            fireX = test4.Location.Center.X;
                             fireY = test3.Location.Top;
                         }
 
                         else{
-                           Rectangle tempLoc = test4.Location;
-                           Point tempCenter=tempLoc.Center;
-
-                           fireX = tempCenter.X;
+                           fireX = test4.Location.Center.X;
                            fireY = test3.Location.Top;
 
                         }
@@ -277,8 +250,8 @@ namespace TankWars.Objects{
                     }
                 
                 }else if (dirY == -1){
-                    Tile test3= _world.GetTile(posY_left, posX_upper);
-                    Tile test4= _world.GetTile(posY_right, posX_upper); 
+                    Tile test3= _world.GetTile(posX_left, posY_upper);
+                    Tile test4= _world.GetTile(posX_right, posY_upper); 
                     if(!((test3.Passable||test3.PassOver) && (test4.Passable||test4.PassOver))){
                         if (test3.Destroyable && test4.Destroyable){
                             test3.Passable=true;
@@ -295,10 +268,7 @@ namespace TankWars.Objects{
                             test4.Destroyable=false;
                             test4.Texture=null;
 
-                            Rectangle tempLoc=test4.Location;
-                            Point tempCenter=tempLoc.Center;
-
-                            fireX =tempCenter.X;
+                            fireX =test4.Location.Center.X;
                             fireY =test3.Location.Bottom;
                         }
                         else if(test3.Destroyable){
@@ -306,18 +276,12 @@ namespace TankWars.Objects{
                             test3.Destroyable=false;
                             test3.Texture=null;
 
-                            Rectangle tempLoc = test4.Location;
-                            Point tempCenter=tempLoc.Center;
-
-                            fireX = tempCenter.X;
+                            fireX = test4.Location.Center.X;
                             fireY = test3.Location.Bottom;
                         }
 
                         else{
-                           Rectangle tempLoc = test4.Location;
-                           Point tempCenter=tempLoc.Center;
-
-                           fireX = tempCenter.X;
+                           fireX = test4.Location.Center.X;
                            fireY = test3.Location.Bottom;
 
                         }
@@ -333,9 +297,7 @@ namespace TankWars.Objects{
 
 
                 //check for other objects
-                List<GameObject> _objs=_world._objects;
-                
-                foreach (GameObject _obj in _objs){
+                foreach (GameObject _obj in _world._objects){
                     if (_obj==this) continue;
                     else if (_obj is Tank){
                         if (_location.Intersects(_obj.Location)){
