@@ -35,7 +35,7 @@ namespace TankWars.Engine{
             MapData=content.Load<MapModel>(levelName);
             _size=new Rectangle(0,0,MapData.Width*MapData.TileWidth,MapData.Height*MapData.TileHeight);
             //Set the camera limits who follows the world boundaries
-            _camera.Limits=new Rectangle?(new Rectangle(0,0,_size.Width,_size.Height));    
+            _camera.Limits=new Rectangle(0,0,_size.Width,_size.Height);    
             _content = content;
         }
 
