@@ -10,7 +10,7 @@ namespace TankWars.Engine
         public virtual float CurrentSpeed { get { return _speed; } set { _speed = value; } }
 
         double _lastMove = 0; 
-        double _f = 0;
+        double _pushTime = 0;
 
         protected int current_dx = 0, current_dy = 0;
 
@@ -66,13 +66,13 @@ namespace TankWars.Engine
             int cX = currPoint.X / _world.MapData.TileWidth;
             int cY = currPoint.Y / _world.MapData.TileHeight;
 
-            _f += gameTime.ElapsedGameTime.TotalMilliseconds;
+            _pushTime += gameTime.ElapsedGameTime.TotalMilliseconds;
             if (gameTime.TotalGameTime.TotalMilliseconds - _lastMove > 150)
             {
-                _f = 0; 
+                _pushTime = 0; 
             }
 
-            pushed = _f > 100;
+            pushed = _pushTime > 100;
             _lastMove = gameTime.TotalGameTime.TotalMilliseconds;
             if (pushed)
             {
